@@ -74,7 +74,7 @@ public class OpTests
     [InlineData("/a\u0085")]
     [InlineData("/a\ue000")]
     [InlineData("/a\ufff5")]
-    public void PathUtilsRejectsBadPaths(string path)
+    public void PathUtilsRejectsBadPaths(string? path)
     {
         Assert.Throws<ArgumentException>(() => PathUtils.ValidatePath(path));
     }
