@@ -235,7 +235,8 @@ public class ZooKeeper : IZooKeeperOp, IDisposable
     }
 
     /// <summary>
-    /// Closes the session: the server ends it and drops its ephemeral nodes.
+    /// Closes the session: the server ends it and drops its ephemeral nodes. A client that is not
+    /// connected just stops, and the server lets the session expire.
     /// </summary>
     public void Dispose()
     {
@@ -246,7 +247,10 @@ public class ZooKeeper : IZooKeeperOp, IDisposable
         closing = true;
         try
         {
-            SendAsync(ZooDefs.OpCode.CloseSession, null, null).Wait(sessionTimeout);
+            if (Volatile.Read(ref stream) != null)
+            {
+                SendAsync(ZooDefs.OpCode.CloseSession, null, null).Wait(sessionTimeout);
+            }
         }
         catch (AggregateException)
         {
@@ -368,6 +372,10 @@ public class ZooKeeper : IZooKeeperOp, IDisposable
                 client.ReceiveTimeout = sessionTimeout * 2 / 3;
                 lock (sync)
                 {
+                    if (closing)
+                    {
+                        return;
+                    }
                     stream = net;
                     connected.TrySetResult();
                 }
