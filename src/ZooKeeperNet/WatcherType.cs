@@ -8,7 +8,7 @@ public enum WatcherType
     /// <summary>
     /// Default watcher.
     /// </summary>
-    Any = 0,
+    Any = 3,
     /// <summary>
     /// Children watcher.
     /// </summary>
@@ -20,9 +20,9 @@ public enum WatcherType
     /// <summary>
     /// Persistent watcher.
     /// </summary>
-    Persistent = 3,
+    Persistent = 4,
     /// <summary>
     /// Persistent recursive watcher.
     /// </summary>
-    PersistentRecursive = 4,
+    PersistentRecursive = 5,
 }
