@@ -221,7 +221,7 @@ public abstract record Op
     public record GetChildrenOp : Op
     {
         public GetChildrenOp(string path)
-            : base(getOpcode(), path, OpKind.Transaction)
+            : base(getOpcode(), path, OpKind.Read)
         {
         }
 
@@ -238,7 +238,7 @@ public abstract record Op
     public record GetDataOp : Op
     {
         public GetDataOp(string path)
-            : base(getOpcode(), path, OpKind.Transaction)
+            : base(getOpcode(), path, OpKind.Read)
         {
         }
 
