@@ -29,12 +29,15 @@ public class SessionTests
     [Fact]
     public void PingsKeepAnIdleSessionAlive()
     {
-        using var zk = Zk.Connect(timeoutMs: 4000);
+        var events = new Events();
+        using var zk = Zk.Connect(events, timeoutMs: 4000);
         string root = Zk.NewRoot(zk);
         zk.Create(root + "/e", null, Zk.OpenAcl, CreateMode.Ephemeral);
         Thread.Sleep(8000);
         using var other = Zk.Connect();
         Assert.NotNull(other.Exists(root + "/e", false));
+        Assert.Equal(KeeperState.SyncConnected, events.Next().State);
+        Assert.Null(events.Next(0));
     }
 
     [Fact]
