@@ -294,10 +294,10 @@ public class ZooKeeper : IZooKeeperOp, IDisposable
     }
 
     /// <summary>Sends an Op entry on its own, its path checked as Op.Validate checks it.</summary>
-    private Task RequestAsync(Op op, IRecord response)
+    private async Task RequestAsync(Op op, IRecord response)
     {
         op.Validate();
-        return RequestAsync(op.Type, op.WithChroot(ServerPath(op.Path)).ToRequestRecord(), response, op.Path);
+        await RequestAsync(op.Type, op.WithChroot(ServerPath(op.Path)).ToRequestRecord(), response, op.Path);
     }
 
     /// <summary>Sends a request and throws KeeperException with the caller's path when the server answers an error.</summary>
