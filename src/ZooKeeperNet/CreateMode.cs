@@ -38,7 +38,7 @@ public sealed class CreateMode
 
     /// <summary>The mode of a flag value; an unknown flag throws ArgumentException.</summary>
     public static CreateMode FromFlag(int flag) =>
-        FromFlag(flag, null) ?? throw new ArgumentException($"Received an invalid flag value: {flag} to convert to a CreateMode", nameof(flag));
+        FromFlag(flag, null) ?? throw new ArgumentException($"No create mode has flag {flag}", nameof(flag));
 
     /// <summary>The mode of a flag value, or the given default for an unknown flag.</summary>
     public static CreateMode FromFlag(int flag, CreateMode defaultMode) =>

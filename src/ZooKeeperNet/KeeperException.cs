@@ -8,7 +8,7 @@ namespace ZooKeeperNet;
 public class KeeperException : Exception
 {
     public KeeperException(Code code, string path = null)
-        : base(path == null ? $"KeeperErrorCode = {code}" : $"KeeperErrorCode = {code} for {path}")
+        : base(path == null ? $"Error {code}" : $"Error {code} on {path}")
     {
         ErrorCode = code;
         Path = path;

@@ -17,12 +17,12 @@ public static class PathUtils
     {
         if (path == null)
         {
-            throw new ArgumentException("Path cannot be null");
+            throw new ArgumentException("No path given");
         }
         string checkedPath = isSequential ? path + "1" : path;
         if (!checkedPath.StartsWith('/'))
         {
-            throw new ArgumentException($"Path must start with / character: \"{path}\"");
+            throw new ArgumentException($"Path \"{path}\" is not absolute");
         }
         if (checkedPath.Length == 1)
         {
@@ -30,13 +30,13 @@ public static class PathUtils
         }
         foreach (string segment in checkedPath.Substring(1).Split('/'))
         {
-            string reason = segment.Length == 0 ? "empty node name specified"
-                : segment == "." || segment == ".." ? "relative paths not allowed"
-                : segment.Any(IsInvalid) ? "invalid character"
+            string reason = segment.Length == 0 ? "an empty node name"
+                : segment == "." || segment == ".." ? "a \".\" or \"..\" node name"
+                : segment.Any(IsInvalid) ? "a character the server refuses"
                 : null;
             if (reason != null)
             {
-                throw new ArgumentException($"Invalid path string \"{path}\" caused by {reason}");
+                throw new ArgumentException($"Path \"{path}\" has {reason}");
             }
         }
     }
