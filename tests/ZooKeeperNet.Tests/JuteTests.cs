@@ -31,6 +31,13 @@ public class JuteTests
         Assert.Equal(bytes, Write(Read<T>(bytes)));
     }
 
+    private static void AssertEqualCopy<T>(T record) where T : IRecord, new()
+    {
+        T copy = Read<T>(Write(record));
+        Assert.Equal(record, copy);
+        Assert.Equal(record.GetHashCode(), copy.GetHashCode());
+    }
+
     [Fact]
     public void EachRecordFamilyReadsBackWhatItWrote()
     {
@@ -52,6 +59,26 @@ public class JuteTests
         AssertRoundTrip(new WatcherEvent(4, 3, "/a"));
         AssertRoundTrip(new SetACLTxn("/a", acl, 1));
         AssertRoundTrip(new TxnDigest(2, long.MaxValue));
+    }
+
+    [Fact]
+    public void ARecordReadBackEqualsTheOneWrittenAndHashesAlike()
+    {
+        var stat = new Stat(1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11);
+        var acl = new List<ACL> { new ACL(31, new Id("world", "anyone")) };
+        var names = new List<string> { "a", "b" };
+        AssertEqualCopy(new ConnectResponse(0, 4000, 1L << 50, new byte[] { 1, 2 }, false));
+        AssertEqualCopy(new CreateRequest("/a", new byte[] { 9 }, acl, 3));
+        AssertEqualCopy(new CreateTTLRequest("/a", new byte[] { 9 }, acl, 5, 1000));
+        AssertEqualCopy(new GetACLResponse(acl, stat));
+        AssertEqualCopy(new GetDataResponse(new byte[] { 9 }, stat));
+        AssertEqualCopy(new GetChildrenResponse(names));
+        AssertEqualCopy(new GetChildren2Response(names, stat));
+        AssertEqualCopy(new GetEphemeralsResponse(names));
+        AssertEqualCopy(new Txn(1, new byte[] { 9 }));
+        AssertEqualCopy(new SetDataTxn("/a", new byte[] { 9 }, 2));
+        AssertEqualCopy(new SetACLTxn("/a", acl, 1));
+        Assert.NotEqual(new GetDataResponse(new byte[] { 8 }, stat), new GetDataResponse(new byte[] { 9 }, stat));
     }
 
     [Fact]

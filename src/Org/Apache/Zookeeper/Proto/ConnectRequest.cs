@@ -198,7 +198,7 @@ namespace Org.Apache.Zookeeper.Proto
             {
                 return ret;
             }
-            ret = passwd.Equals(peer.passwd);
+            ret = RecordFields.SequenceEquals(passwd, peer.passwd);
             if (!ret)
             {
                 return ret;
@@ -227,7 +227,7 @@ namespace Org.Apache.Zookeeper.Proto
             result = 37 * result + ret;
             ret = (int)sessionId;
             result = 37 * result + ret;
-            ret = passwd.GetHashCode();
+            ret = RecordFields.SequenceHash(passwd);
             result = 37 * result + ret;
             // A false ReadOnly adds 1 and a true one adds 0.
             ret = (ReadOnly == false) ? 1 : 0;

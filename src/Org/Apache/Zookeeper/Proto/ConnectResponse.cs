@@ -174,7 +174,7 @@ namespace Org.Apache.Zookeeper.Proto
             if (!ret) {
                 return ret;
             }
-            ret = passwd.Equals(peer.passwd) ;
+            ret = RecordFields.SequenceEquals(passwd, peer.passwd) ;
             if (!ret) {
                 return ret;
             }
@@ -198,7 +198,7 @@ namespace Org.Apache.Zookeeper.Proto
             result = 37 * result + ret;
             ret = (int)sessionId;
             result = 37 * result + ret;
-            ret = passwd.GetHashCode();
+            ret = RecordFields.SequenceHash(passwd);
             result = 37 * result + ret;
             // A false readOnly adds 1 to the hash and a true one adds 0.
             ret = (readOnly == false) ? 1 : 0;

@@ -171,17 +171,17 @@ namespace Org.Apache.Zookeeper.Proto
             // Fields are compared in wire order, and the first mismatch returns false.
             CreateRequest peer = (CreateRequest) peer_;
             bool ret = false;
-            ret = path.Equals(peer.path);
+            ret = string.Equals(path, peer.path);
             if (!ret)
             {
                 return ret;
             }
-            ret = data.Equals(peer.data);
+            ret = RecordFields.SequenceEquals(data, peer.data);
             if (!ret)
             {
                 return ret;
             }
-            ret = acl.Equals(peer.acl);
+            ret = RecordFields.SequenceEquals(acl, peer.acl);
             if (!ret)
             {
                 return ret;
@@ -202,11 +202,11 @@ namespace Org.Apache.Zookeeper.Proto
             // Hash example: hashes of 1, 2 and 3 for path, data and acl, with flags 0, give
             // 37*(37*(37*(37*17+1)+2)+3)+0 = 37*(37*23312+3) = 37*862547 = 31,914,239.
             int result = 17;
-            int ret = path.GetHashCode();
+            int ret = path?.GetHashCode() ?? 0;
             result = 37*result + ret;
-            ret = data.GetHashCode();
+            ret = RecordFields.SequenceHash(data);
             result = 37*result + ret;
-            ret = acl.GetHashCode();
+            ret = RecordFields.SequenceHash(acl);
             result = 37*result + ret;
             ret = flags;
             result = 37*result + ret;

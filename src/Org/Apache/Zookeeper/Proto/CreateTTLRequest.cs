@@ -125,13 +125,13 @@ public class CreateTTLRequest : IRecord
             return ret;
         }
 
-        ret = Data.Equals(peer.Data);
+        ret = RecordFields.SequenceEquals(Data, peer.Data);
         if (!ret)
         {
             return ret;
         }
 
-        ret = Acl.Equals(peer.Acl);
+        ret = RecordFields.SequenceEquals(Acl, peer.Acl);
         if (!ret)
         {
             return ret;
@@ -159,9 +159,9 @@ public class CreateTTLRequest : IRecord
         int ret;
         ret = Path.GetHashCode();
         result = (37 * result) + ret;
-        ret = Data.GetHashCode();
+        ret = RecordFields.SequenceHash(Data);
         result = (37 * result) + ret;
-        ret = Acl.GetHashCode();
+        ret = RecordFields.SequenceHash(Acl);
         result = (37 * result) + ret;
         ret = Flags;
         result = (37 * result) + ret;

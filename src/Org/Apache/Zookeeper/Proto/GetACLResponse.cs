@@ -91,7 +91,7 @@ public class GetACLResponse : IRecord
         }
 
         // Acl is compared first; a mismatch returns false without looking at Stat.
-        bool ret = Acl.Equals(peer.Acl);
+        bool ret = RecordFields.SequenceEquals(Acl, peer.Acl);
         if (!ret)
         {
             return ret;
@@ -113,7 +113,7 @@ public class GetACLResponse : IRecord
     {
         int result = 17;
         int ret;
-        ret = Acl.GetHashCode();
+        ret = RecordFields.SequenceHash(Acl);
         result = (37 * result) + ret;
         ret = Stat.GetHashCode();
         result = (37 * result) + ret;

@@ -91,7 +91,7 @@ public class GetChildren2Response : IRecord
         }
 
         // Children are checked first, and Stat is only compared if they match.
-        bool ret = Children.Equals(peer.Children);
+        bool ret = RecordFields.SequenceEquals(Children, peer.Children);
         if (!ret)
         {
             return ret;
@@ -113,7 +113,7 @@ public class GetChildren2Response : IRecord
     {
         int result = 17;
         int ret;
-        ret = Children.GetHashCode();
+        ret = RecordFields.SequenceHash(Children);
         result = (37 * result) + ret;
         ret = Stat.GetHashCode();
         result = (37 * result) + ret;

@@ -84,7 +84,7 @@ public class GetChildrenResponse : IRecord
             return true;
         }
 
-        bool ret = Children.Equals(peer.Children);
+        bool ret = RecordFields.SequenceEquals(Children, peer.Children);
         if (!ret)
         {
             return ret;
@@ -100,7 +100,7 @@ public class GetChildrenResponse : IRecord
     {
         int result = 17;
         int ret;
-        ret = Children.GetHashCode();
+        ret = RecordFields.SequenceHash(Children);
         result = (37 * result) + ret;
         return result;
     }

@@ -66,7 +66,7 @@ public class GetDataResponse : IRecord
             return true;
         }
 
-        bool ret = Data.Equals(peer.Data);
+        bool ret = RecordFields.SequenceEquals(Data, peer.Data);
         if (!ret)
         {
             return ret;
@@ -88,7 +88,7 @@ public class GetDataResponse : IRecord
     {
         int result = 17;
         int ret;
-        ret = Data.GetHashCode();
+        ret = RecordFields.SequenceHash(Data);
         result = (37 * result) + ret;
         ret = Stat.GetHashCode();
         result = (37 * result) + ret;

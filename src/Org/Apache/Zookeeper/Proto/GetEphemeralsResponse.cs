@@ -83,7 +83,7 @@ public class GetEphemeralsResponse : IRecord
             return true;
         }
 
-        bool ret = Ephemerals.Equals(peer.Ephemerals);
+        bool ret = RecordFields.SequenceEquals(Ephemerals, peer.Ephemerals);
         if (!ret)
         {
             return ret;
@@ -99,7 +99,7 @@ public class GetEphemeralsResponse : IRecord
     {
         int result = 17;
         int ret;
-        ret = Ephemerals.GetHashCode();
+        ret = RecordFields.SequenceHash(Ephemerals);
         result = (37 * result) + ret;
         return result;
     }

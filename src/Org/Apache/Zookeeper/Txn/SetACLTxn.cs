@@ -161,7 +161,7 @@ namespace Org.Apache.Zookeeper.Txn
             {
                 return ret;
             }
-            ret = acl.Equals(peer.acl);
+            ret = RecordFields.SequenceEquals(acl, peer.acl);
             if (!ret)
             {
                 return ret;
@@ -184,7 +184,7 @@ namespace Org.Apache.Zookeeper.Txn
             int result = 17;
             int ret = path.GetHashCode();
             result = 37*result + ret;
-            ret = acl.GetHashCode();
+            ret = RecordFields.SequenceHash(acl);
             result = 37*result + ret;
             ret = version;
             result = 37*result + ret;

@@ -79,7 +79,7 @@ namespace Org.Apache.Zookeeper.Txn
             {
                 return ret;
             }
-            ret = Data.Equals(peer.Data);
+            ret = RecordFields.SequenceEquals(Data, peer.Data);
             if (!ret)
             {
                 return ret;
@@ -99,7 +99,7 @@ namespace Org.Apache.Zookeeper.Txn
             int result = 17;
             int ret = Path.GetHashCode();
             result = 37*result + ret;
-            ret = Data.GetHashCode();
+            ret = RecordFields.SequenceHash(Data);
             result = 37*result + ret;
             ret = Version;
             result = 37*result + ret;

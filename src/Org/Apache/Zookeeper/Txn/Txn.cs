@@ -83,7 +83,7 @@ namespace Org.Apache.Zookeeper.Txn
             {
                 return ret;
             }
-            ret = Data.Equals(peer.Data);
+            ret = RecordFields.SequenceEquals(Data, peer.Data);
             if (!ret)
             {
                 return ret;
@@ -98,7 +98,7 @@ namespace Org.Apache.Zookeeper.Txn
             int result = 17;
             int ret = Type;
             result = 37*result + ret;
-            ret = Data.GetHashCode();
+            ret = RecordFields.SequenceHash(Data);
             result = 37*result + ret;
             return result;
         }
