@@ -101,8 +101,7 @@ namespace Org.Apache.Zookeeper.Proto
             this.TimeOut = timeOut;
             this.SessionId = sessionId;
             this.Passwd = passwd;
-            // Set through the property, with the same effect as assigning the field.
-            ReadOnly = readOnly;
+            this.ReadOnly = readOnly;
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Org.Apache.Zookeeper.Proto
         /// </summary>
         private int protocolVersion;
         /// <summary>
-        /// Guts protocol version.
+        /// Gets protocol version.
         /// </summary>
         public int ProtocolVersion
         {

@@ -98,8 +98,7 @@ namespace Org.Apache.Zookeeper.Proto
                 {
                     // Each ACL is written as a nested record under the fixed tag "e1", which
                     // Deserialize reads back with the same tag.
-                    IRecord _rec1 = (IRecord) acl[vidx1];
-                    a_.WriteRecord(_rec1, "e1");
+                    a_.WriteRecord(acl[vidx1], "e1");
                 }
             }
             a_.EndVector(acl, "acl");

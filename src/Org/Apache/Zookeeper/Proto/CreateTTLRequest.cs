@@ -46,11 +46,10 @@ public class CreateTTLRequest : IRecord
         {
             // Reads the count once before the loop, so every element present at that point is
             // written in index order.
-            global::System.Collections.Generic.IReadOnlyList<Org.Apache.Zookeeper.Data.ACL> _list_ = Acl;
-            int len1 = _list_.Count;
+            int len1 = Acl.Count;
             for (int vidx1 = 0; vidx1 < len1; vidx1++)
             {
-                Org.Apache.Zookeeper.Data.ACL e1 = _list_[vidx1];
+                Org.Apache.Zookeeper.Data.ACL e1 = Acl[vidx1];
                 a_.WriteRecord(e1, "e1");
             }
         }
@@ -78,9 +77,8 @@ public class CreateTTLRequest : IRecord
             Acl = new System.Collections.Generic.List<Org.Apache.Zookeeper.Data.ACL>();
             for (; !vidx_.Done(); vidx_.Incr())
             {
-                Org.Apache.Zookeeper.Data.ACL e1;
                 // Each element gets its own new ACL instance before it is filled from the archive.
-                e1 = new Org.Apache.Zookeeper.Data.ACL();
+                Org.Apache.Zookeeper.Data.ACL e1 = new Org.Apache.Zookeeper.Data.ACL();
                 a_.ReadRecord(e1, "e1");
                 Acl.Add(e1);
             }

@@ -31,11 +31,10 @@ public class GetACLResponse : IRecord
         a_.StartVector(Acl, "acl");
         if (Acl != null)
         {
-            global::System.Collections.Generic.IReadOnlyList<Org.Apache.Zookeeper.Data.ACL> _list_ = Acl;
-            int len1 = _list_.Count;
+            int len1 = Acl.Count;
             for (int vidx1 = 0; vidx1 < len1; vidx1++)
             {
-                Org.Apache.Zookeeper.Data.ACL e1 = _list_[vidx1];
+                Org.Apache.Zookeeper.Data.ACL e1 = Acl[vidx1];
                 a_.WriteRecord(e1, "e1");
             }
         }
@@ -54,8 +53,7 @@ public class GetACLResponse : IRecord
             Acl = new System.Collections.Generic.List<Org.Apache.Zookeeper.Data.ACL>();
             for (; !vidx_.Done(); vidx_.Incr())
             {
-                Org.Apache.Zookeeper.Data.ACL e1;
-                e1 = new Org.Apache.Zookeeper.Data.ACL();
+                Org.Apache.Zookeeper.Data.ACL e1 = new Org.Apache.Zookeeper.Data.ACL();
                 a_.ReadRecord(e1, "e1");
                 Acl.Add(e1);
             }

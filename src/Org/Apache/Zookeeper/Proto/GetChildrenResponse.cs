@@ -27,11 +27,10 @@ public class GetChildrenResponse : IRecord
         a_.StartVector(Children, "children");
         if (Children != null)
         {
-            global::System.Collections.Generic.IReadOnlyList<string> _list_ = Children;
-            int len1 = _list_.Count;
+            int len1 = Children.Count;
             for (int vidx1 = 0; vidx1 < len1; vidx1++)
             {
-                string e1 = _list_[vidx1];
+                string e1 = Children[vidx1];
                 // The name string is used as its own tag.
                 a_.WriteString(e1, e1);
             }
@@ -51,8 +50,7 @@ public class GetChildrenResponse : IRecord
             Children = new System.Collections.Generic.List<string>();
             for (; !vidx_.Done(); vidx_.Incr())
             {
-                string e1;
-                e1 = a_.ReadString("e1");
+                string e1 = a_.ReadString("e1");
                 Children.Add(e1);
             }
         }

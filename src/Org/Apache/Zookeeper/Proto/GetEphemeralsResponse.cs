@@ -26,11 +26,10 @@ public class GetEphemeralsResponse : IRecord
         a_.StartVector(Ephemerals, "ephemerals");
         if (Ephemerals != null)
         {
-            global::System.Collections.Generic.IReadOnlyList<string> _list_ = Ephemerals;
-            int len1 = _list_.Count;
+            int len1 = Ephemerals.Count;
             for (int vidx1 = 0; vidx1 < len1; vidx1++)
             {
-                string e1 = _list_[vidx1];
+                string e1 = Ephemerals[vidx1];
                 // Each name is passed as both the value and its tag.
                 a_.WriteString(e1, e1);
             }
@@ -50,8 +49,7 @@ public class GetEphemeralsResponse : IRecord
             Ephemerals = new System.Collections.Generic.List<string>();
             for (; !vidx_.Done(); vidx_.Incr())
             {
-                string e1;
-                e1 = a_.ReadString("e1");
+                string e1 = a_.ReadString("e1");
                 Ephemerals.Add(e1);
             }
         }
