@@ -91,7 +91,7 @@ public abstract record Op
 
         public override IRecord ToRequestRecord() => new CheckVersionRequest(Path, this._version);
 
-        public override Op WithChroot(string addRootPrefix) => new CheckOp(addRootPrefix, this._version);
+        public override Op WithChroot(string path) => new CheckOp(path, this._version);
     }
 
     public record CreateOp : Op
@@ -143,7 +143,7 @@ public abstract record Op
 
         public override IRecord ToRequestRecord() => new CreateRequest(Path, data, acl, flags);
 
-        public override Op WithChroot(string addRootPrefix) => new CreateOp(addRootPrefix, data, acl, flags);
+        public override Op WithChroot(string path) => new CreateOp(path, data, acl, flags);
 
         public override void Validate()
         {
@@ -177,7 +177,7 @@ public abstract record Op
         /// The copy goes through the flags constructor so the stored flags and the time-to-live
         /// carry over together.
         /// </summary>
-        public override Op WithChroot(string addRootPrefix) => new CreateTTLOp(addRootPrefix, data, acl, flags, _ttl);
+        public override Op WithChroot(string path) => new CreateTTLOp(path, data, acl, flags, _ttl);
 
         public override void Validate()
         {
@@ -198,7 +198,7 @@ public abstract record Op
 
         public override IRecord ToRequestRecord() => new DeleteRequest(Path, _version);
 
-        public override Op WithChroot(string addRootPrefix) => new DeleteOp(addRootPrefix, _version);
+        public override Op WithChroot(string path) => new DeleteOp(path, _version);
     }
 
     public record SetDataOp : Op
@@ -215,38 +215,34 @@ public abstract record Op
 
         public override IRecord ToRequestRecord() => new SetDataRequest(Path, _data, _version);
 
-        public override Op WithChroot(string addRootPrefix) => new SetDataOp(addRootPrefix, _data, _version);
+        public override Op WithChroot(string path) => new SetDataOp(path, _data, _version);
     }
 
     public record GetChildrenOp : Op
     {
         public GetChildrenOp(string path)
-            : base(getOpcode(), path, OpKind.Read)
+            : base(ZooDefs.OpCode.GetChildren, path, OpKind.Read)
         {
         }
-
-        static int getOpcode() => ZooDefs.OpCode.GetChildren;
 
         /// <summary>
         /// The false argument leaves no watch on reads made inside a batch.
         /// </summary>
         public override IRecord ToRequestRecord() => new GetChildrenRequest(Path, false);
 
-        public override Op WithChroot(string addRootPrefix) => new GetChildrenOp(addRootPrefix);
+        public override Op WithChroot(string path) => new GetChildrenOp(path);
     }
 
     public record GetDataOp : Op
     {
         public GetDataOp(string path)
-            : base(getOpcode(), path, OpKind.Read)
+            : base(ZooDefs.OpCode.GetData, path, OpKind.Read)
         {
         }
 
-        static int getOpcode() => ZooDefs.OpCode.GetData;
-
         public override IRecord ToRequestRecord() => new GetDataRequest(Path, false);
 
-        public override Op WithChroot(string addRootPrefix) => new GetDataOp(addRootPrefix);
+        public override Op WithChroot(string path) => new GetDataOp(path);
     }
 
     /// <summary>
@@ -262,5 +258,5 @@ public abstract record Op
     /// Returns a copy whose path is the given string itself; every other field of the entry carries
     /// over.
     /// </summary>
-    public abstract Op WithChroot(string addRootPrefix);
+    public abstract Op WithChroot(string path);
 }
