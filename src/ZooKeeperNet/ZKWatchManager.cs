@@ -35,16 +35,16 @@ internal class ZKWatchManager : IDisposable
     }
 
     /// <summary>What registers a data watch once getData has succeeded.</summary>
-    public Action<int> ForData(string path, IWatcher watcher) => Register(watcher, err => err == 0 ? dataWatches : null, path);
+    public Action<int> ForData(string path, IWatcher watcher) => Register(watcher, err => err == (int)KeeperException.Code.Ok ? dataWatches : null, path);
 
     /// <summary>What registers an exists call's watch: a data watch on a node that is there, an exists watch on a missing one.</summary>
     public Action<int> ForExists(string path, IWatcher watcher) => Register(watcher,
-        err => err == 0 ? dataWatches : err == (int)KeeperException.Code.NoNode ? existWatches : null, path);
+        err => err == (int)KeeperException.Code.Ok ? dataWatches : err == (int)KeeperException.Code.NoNode ? existWatches : null, path);
 
-    public Action<int> ForChildren(string path, IWatcher watcher) => Register(watcher, err => err == 0 ? childWatches : null, path);
+    public Action<int> ForChildren(string path, IWatcher watcher) => Register(watcher, err => err == (int)KeeperException.Code.Ok ? childWatches : null, path);
 
     public Action<int> ForAddWatch(string path, IWatcher watcher, AddWatchMode mode) => Register(watcher,
-        err => err != 0 ? null : mode == AddWatchMode.Persistent ? persistentWatches : recursiveWatches, path);
+        err => err != (int)KeeperException.Code.Ok ? null : mode == AddWatchMode.Persistent ? persistentWatches : recursiveWatches, path);
 
     /// <summary>Hands a notification to its watchers; one-time watches are dropped as they fire.</summary>
     public void Process(WatchedEvent @event)

@@ -285,7 +285,7 @@ public class ZooKeeper : IZooKeeperOp, IDisposable
     {
         PathUtils.ValidatePath(path);
         bool reachable = Volatile.Read(ref stream) != null;
-        int err = local && !reachable ? 0 : await SendAsync(type, new CheckWatchesRequest(ServerPath(path), (int)watcherType), null);
+        int err = local && !reachable ? (int)KeeperException.Code.Ok : await SendAsync(type, new CheckWatchesRequest(ServerPath(path), (int)watcherType), null);
         if (!(local && err == (int)KeeperException.Code.ConnectionLoss))
         {
             Check(err, path);
@@ -338,7 +338,7 @@ public class ZooKeeper : IZooKeeperOp, IDisposable
 
     private static void Check(int err, string path)
     {
-        if (err != 0)
+        if (err != (int)KeeperException.Code.Ok)
         {
             throw new KeeperException((KeeperException.Code)err, path);
         }
@@ -454,7 +454,7 @@ public class ZooKeeper : IZooKeeperOp, IDisposable
         {
             lastZxid = header.Zxid;
         }
-        if (header.Err == 0)
+        if (header.Err == (int)KeeperException.Code.Ok)
         {
             packet.Response?.Deserialize(archive, "response");
         }
